@@ -93,6 +93,11 @@ public class Controller : MonoBehaviour
                 WeaponManager.instance.LeftShot(true);
             }
         }
+        //松开扳机停止射击
+        if (!HVRController.m_RightController.IsButtonPressed(ButtonType.Trigger) && WeaponManager.instance.current.isShot)
+            WeaponManager.instance.Shot(false);
+        if (!HVRController.m_LeftController.IsButtonPressed(ButtonType.Trigger) && WeaponManager.instance.currentleft.isShot)
+            WeaponManager.instance.LeftShot(false);
 
         // With no gold, a trigger in shooting mode plays the empty sound instead of firing.
         if (GameUIManager.instance.goldCount <= 0)

@@ -112,7 +112,11 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
                 m_Controller = HVRController.m_RightController;
             }
         }
-        this.AnimationProcess();
+        // With no controller available, the keyboard and mouse drive the parameters instead.
+        if (m_Controller == null || !m_Controller.IsAvailable())
+            this.HandlerCtlByKeyCode();
+        else
+            this.AnimationProcess();
 
     } //end update
 
@@ -122,8 +126,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
     /// </summary>
     private void AnimationProcess()
     {
-        // With no controller, or one that is not available, nothing is written, so every parameter
-        // keeps its last value.
+        // With no controller, or one that is not available, Update runs HandlerCtlByKeyCode instead.
         if (m_Controller == null || !m_Controller.IsAvailable())
         {
             return;

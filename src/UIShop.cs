@@ -25,10 +25,11 @@ public class UIShop : MonoBehaviour {
 	/// </summary>
 	void Start () {
         WeaponBase[] weapons = WeaponManager.instance.weapons;
-        sv = new ShopValue[weapons.Length];
+        // Only the right-hand guns are offered; ChangeWeapon equips each with its left-hand pair.
+        sv = new ShopValue[weapons.Length / 2];
         // Weapon 0 is always marked unlocked before the loop, so it never needs buying.
         PlayerPrefs.SetInt("W0", 1);
-        for (int i = 0; i < weapons.Length; i++)
+        for (int i = 0; i < sv.Length; i++)
         {
             sv[i] = new ShopValue();
             Debug.Log("i" + i);

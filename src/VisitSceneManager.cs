@@ -342,7 +342,12 @@ public class VisitSceneManager : MonoBehaviour
 
     void Update()
     {
-
+        // While tracking, the bar follows the feature points the headset sees now.
+        if (isTracking)
+        {
+            points = HVRCORE.HVRPlaneTracking.featurePoints;
+            GetProcessData();
+        }
     }
 
     //获取进度数据
