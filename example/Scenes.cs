@@ -121,7 +121,9 @@ public static class Scenes
 
         var popup = Obj("Popup");
         popup.AddComponent<CanvasRenderer>();
-        popup.AddComponent<UIShow>().isBullet = true;
+        var show = popup.AddComponent<UIShow>();
+        show.delay = 2;
+        show.isBullet = true;
         Add<Text>("Text", popup.transform).text = "Gold +50";
         Obj("MenuButton").AddComponent<ButtonAudio>();
 
@@ -195,6 +197,8 @@ public static class Scenes
             var beam = Add<XLine>("Laser", shotPos);
             Obj("laserEffect", Obj("Point", beam.transform).transform, false);
             beam.Line = Obj("Line", beam.transform);
+            // The line stretches along its up, so its up points along the beam.
+            beam.Line.transform.localRotation = Quaternion.Euler(90, 0, 0);
             beam.FXef = Obj("HitEffect", beam.transform);
         }
         Gun<Weapon_2>("Gun3", hand, bullet, firstId + 3, "Shotgun", 400, 40, 30);

@@ -556,7 +556,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
     {
         const ThumbDirection dir = ThumbDirection.L;
         const KeyCode key = KeyCode.LeftArrow;
-        const string action = "thumbStickL";
+        string action = strStickLeft;
 
         if (Input.GetKey(key))
         {
@@ -595,7 +595,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
     {
         const ThumbDirection dir = ThumbDirection.R;
         const KeyCode key = KeyCode.RightArrow;
-        const string action = "thumbStickR";
+        string action = strStickRight;
 
         if (Input.GetKey(key))
         {
@@ -632,7 +632,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
     {
         const ThumbDirection dir = ThumbDirection.U;
         const KeyCode key = KeyCode.UpArrow;
-        const string action = "thumbStickU";
+        string action = strStickUp;
 
         if (Input.GetKey(key))
         {
@@ -669,7 +669,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
     {
         const ThumbDirection dir = ThumbDirection.D;
         const KeyCode key = KeyCode.DownArrow;
-        const string action = "thumbStickD";
+        string action = strStickDown;
 
         if (Input.GetKey(key))
         {
