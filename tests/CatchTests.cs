@@ -372,6 +372,7 @@ public class CatchTests : Play
         Frames(1);
         Transform laser = Obj("Controller/RightHand/Gun2/ShotPos/Laser").transform;
         Assert.Equal(6f, laser.Find("Line").localScale.y, 3);
+        Near(laser.position + laser.forward * 6, laser.Find("HitEffect").position);
         Assert.False(laser.Find("Point/laserEffect").gameObject.activeSelf);
         Place("Fish1", 0.3f, 0, 2);
         Frames(1);
@@ -391,14 +392,5 @@ public class CatchTests : Play
         Assert.Equal(6f, laser.Find("Line").localScale.y, 3);
         Assert.False(laser.Find("Point/laserEffect").gameObject.activeSelf);
         Assert.False(Sound.audio_LaserEffect.isPlaying);
-    }
-
-    [Fact]
-    public void LaserMissPutsHitEffectAtTheBeamEndAhead()
-    {
-        WeaponManager.instance.ChangeWeapon(2);
-        Frames(1);
-        Transform laser = Obj("Controller/RightHand/Gun2/ShotPos/Laser").transform;
-        Near(laser.position + laser.forward * 6, laser.Find("HitEffect").position);
     }
 }

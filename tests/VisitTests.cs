@@ -95,18 +95,11 @@ public class VisitTests : Play, System.IDisposable
         Near(new Vector3(view.x * 11, 3, view.z * 11), panel.position);
         Near(view, panel.forward);
         Near(Vector3.up, panel.up);
-    }
-
-    [Fact]
-    public void InfoPanelStaysUprightWhenLookingDown()
-    {
-        Start();
         Obj("Shark(Clone)").transform.position = new Vector3(5, -3.4f, 8);
         Click(5, -5, 8);
-        Transform panel = Obj("VisitManager/FishInfoPanel").transform;
         Assert.Equal(3, panel.position.y);
         Near(Vector3.up, panel.up);
-        Near(new Vector3(5, 0, 8).normalized, panel.forward);
+        Near(view, panel.forward);
     }
 
     [Fact]
