@@ -16,11 +16,6 @@ public class CatchTests : Play
     static FishCtrl Fish(string name) { return Get<FishCtrl>(name); }
     static UIShop Shop { get { return UIShop.instance; } }
 
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", was " + actual);
-    }
-
     static void Place(string name, float x, float y, float z)
     {
         Obj(name).transform.position = new Vector3(x, y, z);

@@ -1,12 +1,10 @@
-using System.Net;
-using System.Net.Sockets;
 using HVRCORE;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-public class PartsTests : Play, System.IDisposable
+public class PartsTests : Play
 {
     static void Game()
     {
@@ -19,28 +17,6 @@ public class PartsTests : Play, System.IDisposable
     static string Typed { get { return Get<InputField>("Keyboard/Board/Input").text; } }
 
     static Animator Model(string hand) { return Get<Animator>("Controller/Controller" + hand); }
-
-    static int ClosedPort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
-    }
-
-    public void Dispose()
-    {
-        foreach (KeyCode key in System.Enum.GetValues(typeof(KeyCode))) Engine.SetKey(key, false);
-        Engine.SetMouseButton(0, false);
-        foreach (GameObject g in Engine.Objects)
-            if (g.name == "LoadFlag")
-            {
-                g.SetActive(false);
-                Object.Destroy(g);
-                Engine.Step(Scenes.FrameTime);
-            }
-    }
 
     [Fact]
     public void NameIsTypedAndSent()
@@ -73,7 +49,7 @@ public class PartsTests : Play, System.IDisposable
     {
         UseServers();
         Game();
-        Keys.updateInfoUrl1 = "http://127.0.0.1:" + ClosedPort() + "/users/update_user";
+        Keys.updateInfoUrl1 = "http://127.0.0.1:" + FreePort() + "/users/update_user";
         Keys.ClickKeyBoard("a");
         Assert.NotEqual("", Errors(() => { Keys.Ok(); Frames(2); }));
         Assert.False(Obj("RankPanel").activeSelf);
@@ -127,7 +103,7 @@ public class PartsTests : Play, System.IDisposable
     {
         string port = System.Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
         string url = LoadFlag.Url_1;
-        System.Environment.SetEnvironmentVariable("GAME_SERVER_PORT", ClosedPort().ToString());
+        System.Environment.SetEnvironmentVariable("GAME_SERVER_PORT", FreePort().ToString());
         try
         {
             Load("UIScene");

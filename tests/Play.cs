@@ -12,7 +12,7 @@ using Xunit;
 /// <summary>
 /// Plays a scene as the example does: fresh controllers and saved values, frames of the example's length.
 /// </summary>
-public abstract class Play
+public abstract class Play : IDisposable
 {
     protected readonly HostController Right = new HostController();
     protected readonly HostController Left = new HostController();
@@ -25,6 +25,21 @@ public abstract class Play
         AudioListener.volume = 1;
         Global.Instance.isChinese = false;
         Scenes.Register();
+    }
+
+    /// <summary>
+    /// Releases keys and mouse and removes the licence flag that outlives its scene, so the next test starts clean.
+    /// </summary>
+    public void Dispose()
+    {
+        foreach (KeyCode key in Enum.GetValues(typeof(KeyCode))) Engine.SetKey(key, false);
+        Engine.SetMouseButton(0, false);
+        foreach (GameObject g in Engine.Objects.Where(g => g.name == "LoadFlag"))
+        {
+            g.SetActive(false);
+            UnityEngine.Object.Destroy(g);
+            Engine.Step(Scenes.FrameTime);
+        }
     }
 
     protected static void Load(string scene)
@@ -68,6 +83,11 @@ public abstract class Play
         return Obj(path).GetComponent<T>();
     }
 
+    protected static void Near(Vector3 expected, Vector3 actual)
+    {
+        Assert.True(Vector3.Distance(expected, actual) < 0.01f, "expected " + expected + ", was " + actual);
+    }
+
     protected static int Count(string name)
     {
         return Engine.Objects.Count(g => g.name == name);
@@ -89,15 +109,24 @@ public abstract class Play
     static int port;
 
     /// <summary>
+    /// A loopback port nothing listens on.
+    /// </summary>
+    protected static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int free = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return free;
+    }
+
+    /// <summary>
     /// Starts the server stand-in once, on a free loopback port, and points the example at it.
     /// </summary>
     protected static void UseServers()
     {
         if (port != 0) return;
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        port = FreePort();
         Servers.GameServers.Start(port);
         Environment.SetEnvironmentVariable("GAME_SERVER_PORT", port.ToString());
     }

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class VisitTests : Play, System.IDisposable
+public class VisitTests : Play
 {
     static VisitSceneManager Visit { get { return VisitSceneManager.instance; } }
 
@@ -24,22 +24,6 @@ public class VisitTests : Play, System.IDisposable
     {
         Obj("HvrCamera").transform.forward = new Vector3(x, y, z);
         Tap(Right, ButtonType.Trigger);
-    }
-
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected + " != " + actual);
-    }
-
-    public void Dispose()
-    {
-        foreach (GameObject g in Engine.Objects)
-            if (g.name == "LoadFlag")
-            {
-                g.SetActive(false);
-                Object.Destroy(g);
-                Engine.Step(Scenes.FrameTime);
-            }
     }
 
     [Fact]
