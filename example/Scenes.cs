@@ -193,8 +193,9 @@ public static class Scenes
         {
             lasting.lastingDamage = true;
             Transform shotPos = lasting.transform.Find("ShotPos");
-            shotPos.gameObject.AddComponent<LaserE>();
+            shotPos.gameObject.AddComponent<LaserE>().distance = 10;
             var beam = Add<XLine>("Laser", shotPos);
+            beam.distance = 10;
             Obj("laserEffect", Obj("Point", beam.transform).transform, false);
             beam.Line = Obj("Line", beam.transform);
             // The line stretches along its up, so its up points along the beam.

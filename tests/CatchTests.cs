@@ -1,3 +1,4 @@
+using System;
 using HVRCORE;
 using UnityEngine;
 using UnityEngine.UI;
@@ -366,26 +367,28 @@ public class CatchTests : Play
         WeaponManager.instance.ChangeWeapon(2);
         Frames(1);
         Transform laser = Obj("Controller/RightHand/Gun2/ShotPos/Laser").transform;
-        Assert.Equal(6f, laser.Find("Line").localScale.y, 3);
-        Near(laser.position + laser.forward * 6, laser.Find("HitEffect").position);
-        Assert.False(laser.Find("Point/laserEffect").gameObject.activeSelf);
-        Place("Fish1", 0.3f, 0, 2);
-        Frames(1);
-        Assert.Equal(0.5f, laser.Find("Line").localScale.y, 3);
-        Near(new Vector3(0.3f, 0, 1), laser.Find("HitEffect").position);
+        // Fish1 (radius 1) stands at z 8, 0.3 beside the beam that starts at z 0.5.
+        float toFish = 7.5f - MathF.Sqrt(0.91f);
+        Assert.Equal(toFish, laser.Find("Line").localScale.y, 3);
+        Near(new Vector3(0.3f, 0, 0.5f + toFish), laser.Find("HitEffect").position);
         Assert.True(laser.Find("Point/laserEffect").gameObject.activeSelf);
         Assert.True(Sound.audio_LaserEffect.isPlaying);
+        Place("Fish1", 0, 0, 100);
+        Frames(1);
+        Assert.Equal(10f, laser.Find("Line").localScale.y, 3);
+        Near(laser.position + laser.forward * 10, laser.Find("HitEffect").position);
+        Assert.False(laser.Find("Point/laserEffect").gameObject.activeSelf);
+        Assert.False(Sound.audio_LaserEffect.isPlaying);
     }
 
     [Fact]
-    public void LaserPassesThroughOtherLayersToFullRange()
+    public void LaserPassesThroughOtherLayersToTheFish()
     {
         WeaponManager.instance.ChangeWeapon(2);
         Place("ShanhuCollider", 0.3f, 0, 2);
         Frames(1);
         Transform laser = Obj("Controller/RightHand/Gun2/ShotPos/Laser").transform;
-        Assert.Equal(6f, laser.Find("Line").localScale.y, 3);
-        Assert.False(laser.Find("Point/laserEffect").gameObject.activeSelf);
-        Assert.False(Sound.audio_LaserEffect.isPlaying);
+        Assert.Equal(7.5f - MathF.Sqrt(0.91f), laser.Find("Line").localScale.y, 3);
+        Assert.True(laser.Find("Point/laserEffect").gameObject.activeSelf);
     }
 }

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
+using LitJson;
 
 namespace UnityEngine
 {
@@ -18,7 +19,8 @@ namespace UnityEngine
     {
         public static void Log(object message) { Console.Out.WriteLine(message); }
         public static void LogError(object message) { Console.Error.WriteLine(message); }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { Console.Out.WriteLine("ray " + start + " " + dir); }
+        // Unity draws the ray in the editor's scene view only.
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
     public static class Application
@@ -44,19 +46,36 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Kept in memory; a key read with another type than it was stored with gives the default.
+    /// Kept in PlayerPrefs.json beside the program, read at first use and written on each set and on DeleteAll;
+    /// a key read with another type than it was stored with gives the default.
     /// </summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
+        static readonly string file = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.json");
+        static Dictionary<string, object> stored;
+
+        static Dictionary<string, object> prefs
+        {
+            get
+            {
+                if (stored != null) return stored;
+                stored = new Dictionary<string, object>();
+                if (!File.Exists(file)) return stored;
+                JsonData data = JsonMapper.ToObject(File.ReadAllText(file));
+                foreach (string key in data.Keys) stored[key] = data[key].IsInt ? (int)data[key] : (object)(string)data[key];
+                return stored;
+            }
+        }
+
+        static void Save() { File.WriteAllText(file, JsonMapper.ToJson(prefs)); }
 
         public static bool HasKey(string key) { return prefs.ContainsKey(key); }
-        public static void SetInt(string key, int value) { prefs[key] = value; }
-        public static void SetString(string key, string value) { prefs[key] = value; }
+        public static void SetInt(string key, int value) { prefs[key] = value; Save(); }
+        public static void SetString(string key, string value) { prefs[key] = value; Save(); }
         public static int GetInt(string key, int defaultValue = 0) { return prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0) { return prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static void DeleteAll() { prefs.Clear(); }
+        public static void DeleteAll() { prefs.Clear(); Save(); }
     }
 
     public class Texture2D : Object
@@ -93,11 +112,10 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public readonly List<string> triggers = new List<string>();
 
         public void SetFloat(string name, float value) { floats[name] = value; }
         public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0; }
-        public void SetTrigger(string name) { triggers.Add(name); }
+        public void SetTrigger(string name) { }
     }
 
     public class AudioSource : Behaviour

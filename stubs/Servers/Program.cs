@@ -13,7 +13,7 @@ namespace Servers
 {
     public static class GameServers
     {
-        public static HttpListener Start(int port)
+        public static void Start(int port)
         {
             var stores = new Dictionary<string, Dictionary<string, Dictionary<string, object>>>
             {
@@ -33,7 +33,6 @@ namespace Servers
                     ctx.Response.Close();
                 }
             });
-            return listener;
         }
 
         static void Handle(HttpListenerContext ctx, Dictionary<string, Dictionary<string, Dictionary<string, object>>> stores)
