@@ -16,6 +16,8 @@ public class CatchTests : Play
     static AudioManager Sound { get { return AudioManager.instance; } }
     static FishCtrl Fish(string name) { return Get<FishCtrl>(name); }
     static UIShop Shop { get { return UIShop.instance; } }
+    // From the right hand's laser to Fish1 (radius 1) at z 8, 0.3 beside the beam that starts at z 0.5.
+    static readonly float ToFish1 = 7.5f - MathF.Sqrt(0.91f);
 
     static void Place(string name, float x, float y, float z)
     {
@@ -367,10 +369,8 @@ public class CatchTests : Play
         WeaponManager.instance.ChangeWeapon(2);
         Frames(1);
         Transform laser = Obj("Controller/RightHand/Gun2/ShotPos/Laser").transform;
-        // Fish1 (radius 1) stands at z 8, 0.3 beside the beam that starts at z 0.5.
-        float toFish = 7.5f - MathF.Sqrt(0.91f);
-        Assert.Equal(toFish, laser.Find("Line").localScale.y, 3);
-        Near(new Vector3(0.3f, 0, 0.5f + toFish), laser.Find("HitEffect").position);
+        Assert.Equal(ToFish1, laser.Find("Line").localScale.y, 3);
+        Near(new Vector3(0.3f, 0, 0.5f + ToFish1), laser.Find("HitEffect").position);
         Assert.True(laser.Find("Point/laserEffect").gameObject.activeSelf);
         Assert.True(Sound.audio_LaserEffect.isPlaying);
         Place("Fish1", 0, 0, 100);
@@ -388,7 +388,7 @@ public class CatchTests : Play
         Place("ShanhuCollider", 0.3f, 0, 2);
         Frames(1);
         Transform laser = Obj("Controller/RightHand/Gun2/ShotPos/Laser").transform;
-        Assert.Equal(7.5f - MathF.Sqrt(0.91f), laser.Find("Line").localScale.y, 3);
+        Assert.Equal(ToFish1, laser.Find("Line").localScale.y, 3);
         Assert.True(laser.Find("Point/laserEffect").gameObject.activeSelf);
     }
 }
