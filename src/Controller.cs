@@ -102,7 +102,7 @@ public class Controller : MonoBehaviour
         // With no gold, a trigger in shooting mode plays the empty sound instead of firing.
         if (GameUIManager.instance.goldCount <= 0)
         {
-            if (HVRController.m_RightController.IsButtonDown(ButtonType.Trigger) || HVRController.m_LeftController.IsButtonPressed(ButtonType.Trigger))
+            if (HVRController.m_RightController.IsButtonDown(ButtonType.Trigger) || HVRController.m_LeftController.IsButtonDown(ButtonType.Trigger))
             {
                 if (!GetControllerVisible())
                 {
@@ -127,13 +127,17 @@ public class Controller : MonoBehaviour
         if (HVRController.m_RightController.IsButtonPressed(ButtonType.Back) || HVRController.m_LeftController.IsButtonPressed(ButtonType.Back))
         {
             // Holding Back for backTime seconds (2 by default) closes the app. The count is reset
-            // to 2 when the quit panel opens.
+            // to 2 when Back is released and when the quit panel opens.
             backTime -= Time.deltaTime;
 
             if (backTime < 0)
             {
                 Application.Quit();
             }
+        }
+        else
+        {
+            backTime = 2;
         }
 
         // The first Back press in shooting mode opens the quit panel and switches to pointer mode,

@@ -143,16 +143,17 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
         if (m_Controller.IsButtonTouching(ButtonType.DT_TRACKPAD))
         {
             // The frame that claims the slot writes only the touch parameter, through the switch
-            // at the end. Press and tilt start on the next frame.
-            if (isThumb)
+            // at the end. Press and tilt start on the next frame. While another button owns the
+            // slot, the stick writes nothing.
+            if (isThumb && this.thumbStatus == ThumbStatus.STICK)
             {
                 /// 控制摇杆
                 bool pressStick = vThumbStickPos.x > this.fX[0] && vThumbStickPos.x < this.fX[1]
                     && vThumbStickPos.y > this.fY[0] && vThumbStickPos.y < this.fY[1];
                 // 摇杆按下
-                if (this.thumbStatus == ThumbStatus.STICK && pressStick)
+                if (this.thumbStatus == ThumbStatus.STICK)
                 {
-                    if (m_Controller.IsButtonPressed(ButtonType.DT_TRACKPAD))
+                    if (pressStick && m_Controller.IsButtonPressed(ButtonType.DT_TRACKPAD))
                     {
                         mAnim_6DOF.SetFloat(strStickPress, 1);
                     }
@@ -163,8 +164,8 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
                 }
 
 
-                // Values from 0.49 to 0.51 on an axis write nothing for that axis. Only one side
-                // of each axis is written per frame.
+                // Each side of an axis is written its tilt, or 0 when the stick is not tilted that
+                // way (from 0.49 to 0.51 both sides are 0).
                 const float offset = 0.01f; // 偏移量
                 const float mid = 0.5f; // 中间值
                 if (vThumbStickPos.x < mid - offset)// -
@@ -173,22 +174,26 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
                     mAnim_6DOF.SetFloat(strStickLeft, (mid - vThumbStickPos.x) * 2);
 
                 }
+                else mAnim_6DOF.SetFloat(strStickLeft, fZERO);
                 if (vThumbStickPos.x > mid + offset)//+
                 {
                     mAnim_6DOF.SetFloat(strStickRight, (vThumbStickPos.x - 0.5f) * 2);
 
                 }
+                else mAnim_6DOF.SetFloat(strStickRight, fZERO);
                 // A smaller y drives stickU and a larger y drives stickD.
                 if (vThumbStickPos.y < mid - offset)// -
                 {
                     mAnim_6DOF.SetFloat(strStickUp, (mid - vThumbStickPos.y) * 2);
                 }
+                else mAnim_6DOF.SetFloat(strStickUp, fZERO);
                 if (vThumbStickPos.y > mid + offset)//+
                 {
                     mAnim_6DOF.SetFloat(strStickDown, (vThumbStickPos.y - 0.5f) * 2);
                 }
+                else mAnim_6DOF.SetFloat(strStickDown, fZERO);
             }
-            else
+            else if (!isThumb)
             {
                 this.isThumb = true;
                 this.thumbStatus = ThumbStatus.STICK;
@@ -202,6 +207,11 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
 
                 this.thumbStatus = ThumbStatus.NONE;
                 this.isThumb = false;
+                mAnim_6DOF.SetFloat(strStickPress, fZERO);
+                mAnim_6DOF.SetFloat(strStickLeft, fZERO);
+                mAnim_6DOF.SetFloat(strStickRight, fZERO);
+                mAnim_6DOF.SetFloat(strStickUp, fZERO);
+                mAnim_6DOF.SetFloat(strStickDown, fZERO);
             }
             // Written every frame while the stick is untouched, whatever owns the slot.
             mAnim_6DOF.SetFloat(strStickTouch, 0);//放开摇杆

@@ -49,14 +49,15 @@ public class Keyboard : MonoBehaviour {
     /// </summary>
     public void Ok() {
         PlayerPrefs.SetString("userName", input.text);
+        count = 0;
 
         StartCoroutine(IeUpdateUserInfoOnAwake(1));
         StartCoroutine(IeUpdateUserInfoOnAwake(2));
     }
 
     /// <summary>
-    /// Counts successful posts across both coroutines. The rank panel opens only when it reaches 2,
-    /// and then it resets. A failed post is only logged and does not count.
+    /// Counts successful posts across both coroutines of one Ok. The rank panel opens only when it
+    /// reaches 2, and then it resets. A failed post is only logged and does not count.
     /// </summary>
     int count = 0;
 
@@ -87,6 +88,7 @@ public class Keyboard : MonoBehaviour {
                 Destroy(b, 1);
             }
         }
+        www.Dispose();
     }
 
 

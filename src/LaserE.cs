@@ -33,8 +33,9 @@ public class LaserE : MonoBehaviour
             {
                 c = 0;
             }
-            // Play is called on every frame with a hit. Stop is called on every frame without one.
-            AudioManager.instance.audio_LaserEffect.Play();
+            // Play starts the sound on the first frame with a hit. Stop is called on every frame without one.
+            if (!AudioManager.instance.audio_LaserEffect.isPlaying)
+                AudioManager.instance.audio_LaserEffect.Play();
         }
         else
         {

@@ -62,7 +62,7 @@ public class WeaponManager : MonoBehaviour {
             }
         }
         //若不存在"武器存储"这一项  或者枪机数类型大于枪机数
-        if (!PlayerPrefs.HasKey("weapon") || PlayerPrefs.GetFloat("weapon") > weapons.Length) {
+        if (!PlayerPrefs.HasKey("weapon") || PlayerPrefs.GetInt("weapon") >= weapons.Length / 2) {
             //创建"武器存储" 并赋值为-1
             PlayerPrefs.SetInt("weapon", -1);
             //换枪
@@ -70,7 +70,7 @@ public class WeaponManager : MonoBehaviour {
            
         }
         else {
-            // A saved choice is used as is; ChangeWeapon expects 0 to 3, or -1.
+            // A saved choice below the right-gun count is used as is; ChangeWeapon expects 0 to 3, or -1.
             index = PlayerPrefs.GetInt("weapon");
             Debug.Log("WeaponManager");
             ChangeWeapon(index);

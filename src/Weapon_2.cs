@@ -53,7 +53,7 @@ public class Weapon_2 : WeaponBase {
 		 offsets.Clear();
 		for(int i=0;i<partCount * 4;i++)
 		{
-			Vector3 temp = Quaternion.Euler(0,0,90 / partCount * i) * shotPos.up;
+			Vector3 temp = Quaternion.Euler(0,0,90f / partCount * i) * shotPos.up;
 			
 			for(int j=0;j<partCount;j++)
 			{	

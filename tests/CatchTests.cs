@@ -336,6 +336,12 @@ public class CatchTests : Play
         Assert.False(Obj("LeftHand/Gun0").activeSelf);
         Tap(Left, ButtonType.Trigger);
         Assert.Equal(16, Count("Bullet(Clone)"));
+        PlayerPrefs.SetInt("weapon", 4);
+        Load("GameScene");
+        Frames(1);
+        Assert.True(Obj("Controller/RightHand/Gun0").activeSelf);
+        Assert.True(Obj("LeftHand/Gun0").activeSelf);
+        Assert.Equal(0, PlayerPrefs.GetInt("weapon"));
     }
 
     [Fact]

@@ -182,6 +182,13 @@ public class PartsTests : Play
         Assert.Equal(1, Model("Right").GetFloat("triggerPress"));
         Assert.Equal(1, Model("Right").GetFloat("stickTouch"));
         Assert.Equal(0.4f, Model("Right").GetFloat("stickL"), 3);
+        Right.SetStick(0.8f, 0.5f);
+        Frames(1);
+        Assert.Equal(0, Model("Right").GetFloat("stickL"));
+        Assert.Equal(0.6f, Model("Right").GetFloat("stickR"), 3);
+        Right.Touch(ButtonType.DT_TRACKPAD, false);
+        Frames(1);
+        Assert.Equal(0, Model("Right").GetFloat("stickR"));
         Assert.Equal(1, Model("Left").GetFloat("triggerPress"));
         Engine.SetKey(KeyCode.T, false);
         Frames(1);

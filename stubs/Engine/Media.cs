@@ -162,7 +162,7 @@ namespace UnityEngine
     /// <summary>
     /// Posts the form at once; error is set on a failed connection or a non-2xx answer.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public string error;
         public string text;
@@ -171,6 +171,11 @@ namespace UnityEngine
         {
             Web.Post(url, form, out error, out text, out _);
         }
+
+        /// <summary>
+        /// The post is over and its answer read when the constructor returns, so nothing is left to release.
+        /// </summary>
+        public void Dispose() { }
     }
 
     internal static class Web
