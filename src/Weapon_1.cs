@@ -11,7 +11,7 @@ public class Weapon_1 : WeaponBase {
             //禁止开枪
             isAllowShot = false;
             //弹出bullet  物体
-          GameObject temp=  Instantiate(bullet, shotPos.position, shotPos.rotation) as GameObject;
+          GameObject temp=  Instantiate(bullet, shotPos.position, shotPos.rotation);
             //通过枪械射击委托 调用 子弹等级
             shootDelegate(bulletLevel);
             //射击声音

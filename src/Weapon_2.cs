@@ -30,7 +30,7 @@ public class Weapon_2 : WeaponBase {
 
             for(int i=0;i<offsets.Count;i++)
             {
-                GameObject bul =   Instantiate(bullet, shotPos.position, shotPos.rotation) as GameObject;
+                GameObject bul =   Instantiate(bullet, shotPos.position, shotPos.rotation);
 
                 // Aims each bullet from the muzzle toward its point, lifted slightly.
                 bul.transform.forward = transform.TransformDirection(offsets[i] - shotPos.localPosition + Vector3.up * 0.05f);
