@@ -155,11 +155,11 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
                 {
                     if (pressStick && m_Controller.IsButtonPressed(ButtonType.DT_TRACKPAD))
                     {
-                        mAnim_6DOF.SetFloat(strStickPress, 1);
+                        mAnim_6DOF.SetFloat(strStickPress, fONE);
                     }
                     else
                     {
-                        mAnim_6DOF.SetFloat(strStickPress, 0);
+                        mAnim_6DOF.SetFloat(strStickPress, fZERO);
                     }
                 }
 
@@ -177,7 +177,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
                 else mAnim_6DOF.SetFloat(strStickLeft, fZERO);
                 if (vThumbStickPos.x > mid + offset)//+
                 {
-                    mAnim_6DOF.SetFloat(strStickRight, (vThumbStickPos.x - 0.5f) * 2);
+                    mAnim_6DOF.SetFloat(strStickRight, (vThumbStickPos.x - mid) * 2);
 
                 }
                 else mAnim_6DOF.SetFloat(strStickRight, fZERO);
@@ -189,7 +189,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
                 else mAnim_6DOF.SetFloat(strStickUp, fZERO);
                 if (vThumbStickPos.y > mid + offset)//+
                 {
-                    mAnim_6DOF.SetFloat(strStickDown, (vThumbStickPos.y - 0.5f) * 2);
+                    mAnim_6DOF.SetFloat(strStickDown, (vThumbStickPos.y - mid) * 2);
                 }
                 else mAnim_6DOF.SetFloat(strStickDown, fZERO);
             }
@@ -214,7 +214,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
                 mAnim_6DOF.SetFloat(strStickDown, fZERO);
             }
             // Written every frame while the stick is untouched, whatever owns the slot.
-            mAnim_6DOF.SetFloat(strStickTouch, 0);//放开摇杆
+            mAnim_6DOF.SetFloat(strStickTouch, fZERO);//放开摇杆
         }
 
         #endregion
@@ -224,12 +224,12 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
         // zero writes.
         if (m_Controller.IsButtonPressed(ButtonType.DT_TRIGGER))
         {
-            mAnim_6DOF.SetFloat(strTriggerPress,1);
+            mAnim_6DOF.SetFloat(strTriggerPress,fONE);
             this.isTrigger = true;
         }
         else if (this.isTrigger)
         {
-            mAnim_6DOF.SetFloat(strTriggerPress, 0);
+            mAnim_6DOF.SetFloat(strTriggerPress, fZERO);
             this.isTrigger = false;
         }
         #endregion
@@ -237,12 +237,12 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
         #region 抓握
         if (m_Controller.IsButtonPressed(ButtonType.DT_OPENVR_GRIP))
         {
-            mAnim_6DOF.SetFloat(strGripPress, 1);
+            mAnim_6DOF.SetFloat(strGripPress, fONE);
             this.isGrip = true;
         }
         else if (this.isGrip)
         {
-            mAnim_6DOF.SetFloat(strGripPress, 0);
+            mAnim_6DOF.SetFloat(strGripPress, fZERO);
             this.isGrip = false;
         }
         #endregion
@@ -256,11 +256,11 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
                 {
                     if (m_Controller.IsButtonPressed(ButtonType.DT_MENU))
                     {    
-                        mAnim_6DOF.SetFloat(strHomePress,1);
+                        mAnim_6DOF.SetFloat(strHomePress,fONE);
                     }
                     else
                     {
-                        mAnim_6DOF.SetFloat(strHomePress,0);
+                        mAnim_6DOF.SetFloat(strHomePress,fZERO);
                     }
                 }
             }
@@ -277,7 +277,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
             {
                 this.thumbStatus = ThumbStatus.NONE;
                 this.isThumb = false;
-                mAnim_6DOF.SetFloat(strHomeTouch, 0);
+                mAnim_6DOF.SetFloat(strHomeTouch, fZERO);
             }
         }
         #endregion
@@ -291,11 +291,11 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
                 {
                     if (m_Controller.IsButtonPressed(ButtonType.DT_OPENVR_AX_TOUCH))
                     {    
-                        mAnim_6DOF.SetFloat(strAXPress,1);
+                        mAnim_6DOF.SetFloat(strAXPress,fONE);
                     }
                     else
                     {
-                        mAnim_6DOF.SetFloat(strAXPress,0);
+                        mAnim_6DOF.SetFloat(strAXPress,fZERO);
                     }
                 }
             }
@@ -311,7 +311,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
             {
                 this.thumbStatus = ThumbStatus.NONE;
                 this.isThumb = false;
-                mAnim_6DOF.SetFloat(strAXTouch, 0);
+                mAnim_6DOF.SetFloat(strAXTouch, fZERO);
             }
         }
         #endregion
@@ -325,11 +325,11 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
                 {
                     if (m_Controller.IsButtonPressed(ButtonType.DT_OPENVR_BY_TOUCH))
                     {   
-                        mAnim_6DOF.SetFloat(strBYPress,1);
+                        mAnim_6DOF.SetFloat(strBYPress,fONE);
                     }
                     else
                     {
-                        mAnim_6DOF.SetFloat(strBYPress,0);
+                        mAnim_6DOF.SetFloat(strBYPress,fZERO);
                     }
                 }
             }
@@ -345,7 +345,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
             {
                 this.thumbStatus = ThumbStatus.NONE;
                 this.isThumb = false;
-                mAnim_6DOF.SetFloat(strBYTouch, 0);
+                mAnim_6DOF.SetFloat(strBYTouch, fZERO);
             }
         }
         #endregion
@@ -430,7 +430,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
             this.isThumb = false;
             this.thumbStatus=ThumbStatus.NONE;
             // Only homePress is cleared here.
-            mAnim_6DOF.SetFloat(strHomePress, 0);
+            mAnim_6DOF.SetFloat(strHomePress, fZERO);
         }
         #endregion
 
@@ -449,7 +449,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
         {
             this.isThumb = false;
             this.thumbStatus=ThumbStatus.NONE;
-            mAnim_6DOF.SetFloat(strBYPress, 0);
+            mAnim_6DOF.SetFloat(strBYPress, fZERO);
         }
         #endregion
 
@@ -468,7 +468,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
         {
             this.isThumb = false;
             this.thumbStatus=ThumbStatus.NONE;
-            mAnim_6DOF.SetFloat(strAXPress, 0);
+            mAnim_6DOF.SetFloat(strAXPress, fZERO);
         }
         #endregion
 
@@ -485,12 +485,12 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
                 // 摇杆按下
                 if (Input.GetMouseButton(1))
                 {
-                    mAnim_6DOF.SetFloat(strStickPress, 1);
+                    mAnim_6DOF.SetFloat(strStickPress, fONE);
                 }
                 // 摇杆松开
                 else if(Input.GetMouseButtonUp(1))
                 {
-                    mAnim_6DOF.SetFloat(strStickPress,0);
+                    mAnim_6DOF.SetFloat(strStickPress,fZERO);
                 }
 
 
@@ -532,7 +532,7 @@ public class HVR6DOFControllerAnimator : MonoBehaviour
             {
                 this.thumbStatus = ThumbStatus.NONE;
                 this.isThumb = false;
-                mAnim_6DOF.SetFloat(strStickTouch, 0);//放开摇杆
+                mAnim_6DOF.SetFloat(strStickTouch, fZERO);//放开摇杆
             }
         }
 
