@@ -331,9 +331,9 @@ public class VisitSceneManager : MonoBehaviour
         AudioListener.volume = 1;                           //手动开启声音
 
         //清空所有图片
-        foreach (Transform var in allShowImage)
+        foreach (Transform image in allShowImage)
         {
-            var.gameObject.SetActive(false);
+            image.gameObject.SetActive(false);
         }
 
         // Runs after every card is hidden, so the tutorial opens over an empty view.
@@ -436,24 +436,24 @@ public class VisitSceneManager : MonoBehaviour
     //根据不同的鱼展示不同的图片
     public void ShowRelevantImage(GameObject obj)
     {
-        foreach (Transform var in allShowImage)
+        foreach (Transform image in allShowImage)
         {
             // Drops the last 7 characters of the fish name, so "Turtle(Clone)" matches
             // "TurtleImage". Names of 7 characters or fewer match nothing, so every card is
             // hidden.
-            if (obj.name.Length > 7 && obj.name.Remove(obj.name.Length - 7) + "Image" == var.name)
+            if (obj.name.Length > 7 && obj.name.Remove(obj.name.Length - 7) + "Image" == image.name)
             {
                 // While the quit panel is open, the matching card is not shown, but the others are
                 // still hidden.
                 if (!quitPanel.gameObject.activeSelf)
                 {
-                    var.gameObject.SetActive(true);
+                    image.gameObject.SetActive(true);
                     AudioManager.instance.audio_Button01.Play();                //调用打开按钮音
                 }
             }
             else
             {
-                var.gameObject.SetActive(false);
+                image.gameObject.SetActive(false);
             }
         }
     }
@@ -464,11 +464,11 @@ public class VisitSceneManager : MonoBehaviour
         // Plays even when no card is open.
         AudioManager.instance.audio_Button02.Play();        //调用关闭按钮音
 
-        foreach (Transform var in allShowImage)
+        foreach (Transform image in allShowImage)
         {
-            if (var.gameObject.activeSelf)
+            if (image.gameObject.activeSelf)
             {
-                var.gameObject.SetActive(false);
+                image.gameObject.SetActive(false);
             }
         }
     }
