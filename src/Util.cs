@@ -62,7 +62,6 @@ public class Util
     // + 8 hours
     public static string ReturnNowData()
     {
-        string nowDate = System.DateTime.UtcNow.AddHours(8).ToString("yyyy-MM-dd HH:mm:ss");
-        return nowDate;
+        return System.DateTime.UtcNow.AddHours(8).ToString("yyyy-MM-dd HH:mm:ss");
     }
 }
