@@ -29,7 +29,6 @@ public class CatchTests : Play
         Tap(Right, ButtonType.LeftTouchButton);
     }
 
-    // Job 1
     [Fact]
     public void TriggersFireBothGunsAndAKilledFishPaysItsGold()
     {
@@ -153,7 +152,6 @@ public class CatchTests : Play
         Assert.Equal(500, Gold);
     }
 
-    // Job 2
     [Fact]
     public void TriggerWithNoGoldPlaysEmptySoundAndFiresNothing()
     {
@@ -164,7 +162,6 @@ public class CatchTests : Play
         Assert.Equal(0, Gold);
     }
 
-    // Job 3
     [Fact]
     public void TriggerClosesTutorialAndStopsItsTimedClose()
     {
@@ -184,7 +181,6 @@ public class CatchTests : Play
         Assert.False(Obj("GameUI/TeachMode").activeSelf);
     }
 
-    // Job 4
     [Fact]
     public void TouchButtonOpensWeaponPanelInPointerMode()
     {
@@ -196,7 +192,6 @@ public class CatchTests : Play
         Assert.True(Sound.audio_Button.isPlaying);
     }
 
-    // Job 5
     [Fact]
     public void BackOpensQuitPanelInPointerMode()
     {
@@ -218,7 +213,6 @@ public class CatchTests : Play
         Assert.True(Engine.HasQuit);
     }
 
-    // Job 6
     [Fact]
     public void ShopBuysAndEquipsAGun()
     {
@@ -299,7 +293,6 @@ public class CatchTests : Play
         Assert.False(d.gameObject.activeSelf);
     }
 
-    // Job 7
     [Fact]
     public void ChangeWeaponSwapsBothHandsStopsGunSoundAndPlaysChangeSound()
     {
@@ -368,7 +361,6 @@ public class CatchTests : Play
         Assert.True(td.effect.activeSelf);
     }
 
-    // Job 8
     [Fact]
     public void LaserStretchesToTheFishAndShowsItsEffectWithSound()
     {
